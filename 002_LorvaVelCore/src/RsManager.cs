@@ -17,7 +17,8 @@ namespace LorvaVel.Core
         private const string Baseurl = "https://truckservice.example/";
 
         private void initClient(HttpClient client) {
-            client.BaseAddress = new Uri(RsManager.Baseurl);
+            // LORVAVEL_BASEURL points the client at another service, such as the local stand-in.
+            client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("LORVAVEL_BASEURL") ?? RsManager.Baseurl);
 
             client.DefaultRequestHeaders.Clear();
 
