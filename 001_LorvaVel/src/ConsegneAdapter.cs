@@ -6,7 +6,7 @@ using Android.Views;
 using Android.Widget;
 using System;
 using System.Collections.Generic;
-using LorvaVel.Core.RsData;
+using static LorvaVel.Core.RsData;
 using Android.Graphics;
 
 namespace LorvaVel

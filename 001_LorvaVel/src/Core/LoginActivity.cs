@@ -9,7 +9,7 @@ using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using CP.Dro.ViewAdv;
-using LorvaVel.Core.RsData;
+using static LorvaVel.Core.RsData;
 
 namespace LorvaVel.Core
 {
