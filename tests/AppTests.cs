@@ -26,6 +26,7 @@ public class AppTests
         Assert.StartsWith("== MainActivity ==", screen);
         Assert.Contains("[toast] Benvenuto Mario Rossi", screen);
         Assert.DoesNotContain("[keyboard up]", screen);
+        Assert.Contains("[dialog] Zona\n  0. Milano Nord\n  1. Milano Sud\n", screen);
     }
 
     [Fact]
@@ -54,5 +55,55 @@ public class AppTests
         Assert.Contains("userNameEd: mario\npasswordEd: mario1\nricordamiChk: [x]", Run("click loginBtn", "restart"));
         Assert.Contains("userNameEd: \npasswordEd: \nricordamiChk: [ ]", Run("check ricordamiChk", "click loginBtn", "restart"));
         Assert.Empty(device.SecureStorage);
+    }
+
+    private string LoginAndChooseZone()
+    {
+        device.Start();
+        return Run("type userNameEd mario", "type passwordEd mario1", "click loginBtn", "choose 0");
+    }
+
+    [Fact]
+    public void ChoosingAZoneListsItsRows()
+    {
+        string screen = LoginAndChooseZone();
+        Assert.Equal("Z1", AppGlobal.ZonaSelez.CodZona);
+        Assert.Contains("#0 {bg #40FFFFFF} Bar Sport | Via Roma 1 | 20121 Milano (MI) | A 101 10/12/2026 | 3 | Consegna: {Blue} | Da effettuare {Orange}\n", screen);
+        Assert.Contains("#1 {bg #40FFFFFF} Ferramenta Neri | Via Po 7 | 20125 Milano (MI) | A 102 10/12/2026 | 1 | Ritiro: {#832F2F} | Da effettuare {Orange}\n", screen);
+        Assert.Contains("#3 {bg LightGray} Cartoleria Blu | Via Verdi 9 | 20900 Monza (MB) | A 104 10/12/2026 | 2 | Ritiro: {#832F2F} |  Ok - Ore: 10:40 {LimeGreen}\n", screen);
+        Assert.Contains("| Consegna: {Blue} | Non consegnato - Ore: 11:05 {Red}\n", screen);
+        Assert.Contains("| Ritiro: {#832F2F} | Non ritirato {Red}\n", screen);
+        Assert.DoesNotContain("Bar Luna", screen);
+        Assert.DoesNotContain("#6", screen);
+    }
+
+    [Fact]
+    public void OutcomesChangeTheRowsAndTheService()
+    {
+        LoginAndChooseZone();
+        string screen = Run("item 0", "press YES");
+        Assert.Contains("#0 {bg LightGray} Bar Sport", screen);
+        Assert.True(service.Consegne[0].MerceConsegnataSI);
+        Assert.Contains("Consegna: {Blue} |  Ok - Ore: " + service.Consegne[0].DataOraConsegna.ToString("HH:mm") + " {LimeGreen}\n", screen);
+        screen = Run("item 1", "press NO");
+        Assert.Equal(1, AppGlobal.PosizConsegnaSelez);
+        Assert.Contains("#1 {bg LightGray} Ferramenta Neri | Via Po 7 | 20125 Milano (MI) | A 102 10/12/2026 | 1 | Ritiro: {#832F2F} | Non ritirato {Red}\n", screen);
+        Assert.True(service.Consegne[1].MerceConsegnataNO);
+        Assert.Equal(screen, Run("item 0", "press CANCEL"));
+        Assert.Equal(screen, Run("item 0", "back"));
+        Environment.SetEnvironmentVariable("LORVAVEL_BASEURL", "http://127.0.0.1:1/");
+        Assert.Contains("Impossibile contattare il server!", Run("item 2", "press NO"));
+        Assert.False(service.Consegne[2].MerceConsegnataNO);
+    }
+
+    [Fact]
+    public void ShowDialogActionReadsItsTextsFromStrings()
+    {
+        device.Start();
+        bool pressed = false;
+        DialogsUtils.ShowDialogAction(device.Top, Resource.String.app_name, null, false, Resource.String.app_name, null, () => pressed = true);
+        Assert.EndsWith("[dialog] \n  LorvaVel\n  [LorvaVel] \n", Run("back"));
+        Run("press LorvaVel");
+        Assert.True(pressed);
     }
 }

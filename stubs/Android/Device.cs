@@ -122,13 +122,19 @@ namespace Headless
                     case "choose": Dialogs.Last().Choose(int.Parse(arg)); break;
                     case "network": ConnectivityManager.NetworkOn = arg == "on"; break;
                     case "back":
-                        if (Dialogs.Count > 0) { if (Dialogs.Last().Cancelable) Dialogs.RemoveAt(Dialogs.Count - 1); }
+                        if (Dialogs.Count > 0)
+                        {
+                            if (!Dialogs.Last().Cancelable) break;
+                            Dialogs.RemoveAt(Dialogs.Count - 1);
+                            Looper.Abandon();
+                        }
                         else if (KeyboardUp) KeyboardUp = false;
                         else if (Top != null) Finish(Top);
                         break;
                     case "restart":
                         Activities.Clear();
                         Dialogs.Clear();
+                        Looper.Abandon();
                         Hud = null;
                         KeyboardUp = false;
                         Focus = null;
@@ -156,7 +162,8 @@ namespace Headless
                 s.AppendLine("[dialog" + (d.Icon == Android.Resource.Drawable.IcDialogAlert ? " (!)" : "") + "] " + d.Title);
                 if (d.Message != null) s.AppendLine("  " + d.Message);
                 for (int i = 0; d.Items != null && i < d.Items.Length; i++) s.AppendLine("  " + i + ". " + d.Items[i]);
-                s.AppendLine("  " + string.Concat(d.Buttons.Where(b => !string.IsNullOrEmpty(b.Text)).Select(b => "[" + b.Text + "] ")));
+                string buttons = string.Concat(d.Buttons.Where(b => !string.IsNullOrEmpty(b.Text)).Select(b => "[" + b.Text + "] "));
+                if (buttons != "") s.AppendLine("  " + buttons);
             }
             Toasts.ForEach(t => s.AppendLine("[toast] " + t));
             Toasts.Clear();
@@ -173,16 +180,25 @@ namespace Headless
 
     /// <summary>
     /// The UI thread's looper. RunOnUiThread and the continuations of the app's awaits come here;
-    /// async void handlers are counted, so the device knows when they are done.
+    /// async void handlers are counted, so the device knows when they are done. Those left waiting
+    /// on a dialog that was closed without an answer never are, and no longer count.
     /// </summary>
     public class Looper : SynchronizationContext
     {
         private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
-        private int pending;
+        private int pending, abandoned;
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add(() => d(state));
         public override void OperationStarted() => Interlocked.Increment(ref pending);
-        public override void OperationCompleted() => Interlocked.Decrement(ref pending);
+
+        public override void OperationCompleted()
+        {
+            Interlocked.Decrement(ref pending);
+            abandoned = Math.Min(abandoned, pending);
+        }
+
+        /// <summary>Between commands every pending handler waits for the user; some now wait for ever.</summary>
+        internal void Abandon() => abandoned = pending;
 
         internal void RunOnUiThread(Action action)
         {
@@ -204,7 +220,7 @@ namespace Headless
                 for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end;)
                 {
                     if (queue.TryTake(out Action work, 20)) work();
-                    else if (pending == 0 || Device.Current.Dialogs.Count > 0) break;
+                    else if (pending <= abandoned || Device.Current.Dialogs.Count > 0) break;
                 }
             }
             finally
