@@ -104,7 +104,7 @@ namespace Android.Content
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ActivityAttribute : Attribute
@@ -236,7 +236,7 @@ namespace Android.Views.InputMethods
 {
     public enum ImeAction { Done = 6 }
 
-    public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    public enum HideSoftInputFlags { NotAlways = 2 }
 
     public class InputMethodManager : Java.Lang.Object
     {
@@ -338,7 +338,7 @@ namespace Android.Widget
         public abstract T this[int position] { get; }
     }
 
-    public enum ToastLength { Short = 0, Long = 1 }
+    public enum ToastLength { Long = 1 }
 
     public class Toast : Java.Lang.Object
     {

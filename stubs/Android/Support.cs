@@ -91,7 +91,7 @@ namespace Android.Support.V7.App
 
 namespace AndroidHUD
 {
-    public enum MaskType { None, Clear, Black }
+    public enum MaskType { Black = 2 }
 
     public class AndHUD
     {
@@ -133,7 +133,7 @@ namespace Xamarin.Essentials
         public static bool Remove(string key) => Device.Current.SecureStorage.Remove(key);
     }
 
-    public enum NetworkAccess { Unknown, None, Local, ConstrainedInternet, Internet }
+    public enum NetworkAccess { None = 1, Internet = 4 }
 
     public static class Connectivity
     {
