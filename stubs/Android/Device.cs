@@ -110,8 +110,9 @@ namespace Headless
                 switch (w[0])
                 {
                     case "type":
-                        View<TextView>(arg).Text = w.Length > 2 ? w[2] : "";
-                        Focus = View<TextView>(arg);
+                        var field = View<TextView>(arg);
+                        field.Text = w.Length > 2 ? w[2] : "";
+                        Focus = field;
                         KeyboardUp = true;
                         break;
                     case "click": View<View>(arg).PerformClick(); break;
