@@ -58,7 +58,9 @@ public class RsManagerTests
     {
         Service();
         var ordine = new AS400OrdineTestata { CodiceCliente = "C01", DataConsegnaDesiderata = new DateTime(2026, 12, 20) };
-        Assert.Equal(1, await new RsManager().OrdineInvia(ordine));
+        Task<int> invio = new RsManager().OrdineInvia(ordine);
+        Assert.False(invio.IsCompleted);
+        Assert.Equal(1, await invio);
         Assert.Equal(2, await new RsManager().OrdineInvia(ordine));
         Assert.Equal(0, await new RsManager().OrdineInvia(new AS400OrdineTestata()));
     }

@@ -102,7 +102,7 @@ namespace LorvaVel
         /// <summary>
         /// Returns a task that completes with the MessageResult attached to the pressed button.
         /// Labels are the enum names, e.g. "YES". NONE is passed as an empty label to leave that
-        /// button out.
+        /// button out. A dialog cancelled by back or a touch outside gives CANCEL.
         /// </summary>
         public static Task<MessageResult> ShowDialogAwait(Activity activity, string title, string message, MessageIconType messageIconType, bool isCancelable, MessageResult PositiveButton = MessageResult.OK,
                                                                                         MessageResult NegativeButton = MessageResult.NONE, MessageResult NeutralButton = MessageResult.NONE)
@@ -128,7 +128,7 @@ namespace LorvaVel
             // thread and await the result.
             activity.RunOnUiThread(() =>
             {
-                builder.Show();
+                builder.Show().CancelEvent += (s, e) => tcs.SetResult(MessageResult.CANCEL);
             });
 
             return tcs.Task;
@@ -166,6 +166,7 @@ namespace LorvaVel
             builder.SetIcon(GetIconFromType(messageIconType));
             builder.SetTitle(title);
             builder.SetMessage(message);
+            builder.SetCancelable(isCancelable);
 
             builder.SetPositiveButton("OK", (s, e) => { });
 

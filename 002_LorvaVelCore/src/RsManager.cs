@@ -22,7 +22,8 @@ namespace LorvaVel.Core
 
             client.DefaultRequestHeaders.Clear();
 
-            var byteArray = Encoding.UTF8.GetBytes("YOUR_SERVICE_USER:YOUR_SERVICE_PASSWORD");
+            // LORVAVEL_SERVICE_CREDENTIALS holds the service's "user:password", which the app doesn't carry.
+            var byteArray = Encoding.UTF8.GetBytes(Environment.GetEnvironmentVariable("LORVAVEL_SERVICE_CREDENTIALS") ?? string.Empty);
             client.DefaultRequestHeaders.Authorization =
                 new AuthenticationHeaderValue("Basic", Convert.ToBase64String(byteArray));
 
@@ -125,7 +126,7 @@ namespace LorvaVel.Core
                     string url = "Api/Ordini/Invia";
                     string dataJson = JsonConvert.SerializeObject(ordineToAdd, settings);
 
-                    var response = client.PostAsync(url, new StringContent(dataJson, Encoding.UTF8, "application/json")).Result;
+                    var response = await client.PostAsync(url, new StringContent(dataJson, Encoding.UTF8, "application/json"));
 
                     if (response.IsSuccessStatusCode) {
                         nrOrdine= JsonConvert.DeserializeObject<int>(await response.Content.ReadAsStringAsync());

@@ -125,9 +125,7 @@ namespace Headless
                     case "back":
                         if (Dialogs.Count > 0)
                         {
-                            if (!Dialogs.Last().Cancelable) break;
-                            Dialogs.RemoveAt(Dialogs.Count - 1);
-                            Looper.Abandon();
+                            if (Dialogs.Last().Cancelable) Dialogs.Last().Cancel();
                         }
                         else if (KeyboardUp) KeyboardUp = false;
                         else if (Top != null) Finish(Top);
@@ -182,7 +180,7 @@ namespace Headless
     /// <summary>
     /// The UI thread's looper. RunOnUiThread and the continuations of the app's awaits come here;
     /// async void handlers are counted, so the device knows when they are done. Those left waiting
-    /// on a dialog that was closed without an answer never are, and no longer count.
+    /// on a dialog by a restart never are, and no longer count.
     /// </summary>
     public class Looper : SynchronizationContext
     {
@@ -209,7 +207,7 @@ namespace Headless
 
         /// <summary>
         /// Runs the action with this thread as the UI thread, then what it posts, until the app's
-        /// async handlers are done or wait on an open dialog (30 seconds at the most).
+        /// async handlers are done or wait on an open dialog; after 30 seconds the app hangs.
         /// </summary>
         internal void Run(Action action)
         {
@@ -218,10 +216,11 @@ namespace Headless
             try
             {
                 action();
-                for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end;)
+                for (DateTime end = DateTime.Now.AddSeconds(30); ;)
                 {
                     if (queue.TryTake(out Action work, 20)) work();
                     else if (pending <= abandoned || Device.Current.Dialogs.Count > 0) break;
+                    else if (DateTime.Now > end) throw new TimeoutException("the app hangs: a handler still waits after 30 seconds");
                 }
             }
             finally

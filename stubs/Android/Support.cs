@@ -41,7 +41,16 @@ namespace Android.Support.V7.App
             new (string, EventHandler<DialogClickEventArgs>)[3];
         private EventHandler<DialogClickEventArgs> itemsHandler;
 
+        public event EventHandler CancelEvent;
+
         public void SetCancelable(bool flag) => Cancelable = flag;
+
+        /// <summary>Closes the dialog without an answer, as back or a touch outside does.</summary>
+        public void Cancel()
+        {
+            Device.Current.Dialogs.Remove(this);
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+        }
 
         public void Show() => Device.Current.Dialogs.Add(this);
 
