@@ -46,8 +46,7 @@ namespace LorvaVel.Core
                     return JsonConvert.DeserializeObject<Utente>(await client.GetStringAsync(url).ConfigureAwait(false));
                 }
             }
-            catch (Exception ex) {
-                _ = ex.InnerException;
+            catch (Exception) {
                 return null;
             }
         }
@@ -63,8 +62,7 @@ namespace LorvaVel.Core
                     return JsonConvert.DeserializeObject<List<ZonaVettore>>(await client.GetStringAsync(searchParam).ConfigureAwait(false));
                 }
             }
-            catch (Exception ex) {
-                _ = ex.InnerException;
+            catch (Exception) {
                 return null;
             }
         }
@@ -80,8 +78,7 @@ namespace LorvaVel.Core
                     return JsonConvert.DeserializeObject<List<Consegna>>(await client.GetStringAsync(searchParam).ConfigureAwait(false));
                 }
             }
-            catch (Exception ex) {
-                _ = ex.InnerException;
+            catch (Exception) {
                 return null;
             }
         }
@@ -106,8 +103,7 @@ namespace LorvaVel.Core
                     }
                 }
             }
-            catch (Exception ex) {
-                _ = ex.InnerException;
+            catch (Exception) {
                 return null;
             }
         }
@@ -135,8 +131,7 @@ namespace LorvaVel.Core
                     return nrOrdine;
                 }
             }
-            catch (Exception ex) {
-                _ = ex.InnerException;
+            catch (Exception) {
                 return  0 ;// errore
             }
         }

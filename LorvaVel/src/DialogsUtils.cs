@@ -141,7 +141,7 @@ namespace LorvaVel
         private static int GetIconFromType(MessageIconType messageIconType)
         {
             // https://android.googlesource.com/platform/frameworks/base/+/master/core/res/res/values/symbols.xml
-            var icon = (int)0;
+            var icon = 0;
             switch (messageIconType)
             {
                 case MessageIconType.Information:

@@ -45,7 +45,7 @@ namespace LorvaVel.Core
             // after OnCreate returns.
             _ = LoadSavedPassword();
             // Ticked only when a user name was saved. Logging in with the box unticked clears it.
-            ricordamiChk.Checked = userNameEd.Text != string.Empty ? true : false;
+            ricordamiChk.Checked = userNameEd.Text != string.Empty;
 
             passwordEd.EditorAction += async (s, e) =>
             {
