@@ -57,9 +57,9 @@ namespace LorvaVel.Core
                 using (HttpClient client = new HttpClient(new NativeMessageHandler())) {
                     initClient(client);
 
-                    string searchParam = "Api/Zone?CodVettore="+ Uri.EscapeDataString(codVettore ?? string.Empty);
+                    string url = "Api/Zone?CodVettore="+ Uri.EscapeDataString(codVettore ?? string.Empty);
 
-                    return JsonConvert.DeserializeObject<List<ZonaVettore>>(await client.GetStringAsync(searchParam).ConfigureAwait(false));
+                    return JsonConvert.DeserializeObject<List<ZonaVettore>>(await client.GetStringAsync(url).ConfigureAwait(false));
                 }
             }
             catch (Exception) {
@@ -73,9 +73,9 @@ namespace LorvaVel.Core
                 using (HttpClient client = new HttpClient(new NativeMessageHandler())) {
                     initClient(client);
 
-                    string searchParam = "Api/Consegne?CodZona=" + Uri.EscapeDataString(codZona ?? string.Empty) +"&UserName="+Uri.EscapeDataString(userName ?? string.Empty);
+                    string url = "Api/Consegne?CodZona=" + Uri.EscapeDataString(codZona ?? string.Empty) +"&UserName="+Uri.EscapeDataString(userName ?? string.Empty);
 
-                    return JsonConvert.DeserializeObject<List<Consegna>>(await client.GetStringAsync(searchParam).ConfigureAwait(false));
+                    return JsonConvert.DeserializeObject<List<Consegna>>(await client.GetStringAsync(url).ConfigureAwait(false));
                 }
             }
             catch (Exception) {
@@ -88,11 +88,11 @@ namespace LorvaVel.Core
                 using (HttpClient client = new HttpClient(new NativeMessageHandler())) {
                     initClient(client);
 
-                    string searchParam = "Api/Consegne";
+                    string url = "Api/Consegne";
 
                     var content = new StringContent(JsonConvert.SerializeObject(consegnaUpd), Encoding.UTF8, "application/json");
 
-                    HttpResponseMessage response = await client.PutAsync(searchParam, content);
+                    HttpResponseMessage response = await client.PutAsync(url, content);
 
                     response.EnsureSuccessStatusCode();
 
